@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AnimationFinisher : MonoBehaviour
+{
+
+    public void DisableMe()
+    {
+        gameObject.SetActive(false);
+    }
+}

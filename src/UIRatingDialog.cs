@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class UIRatingDialog : MonoBehaviour
+{
+
+    public void OnRateClicked()
+    {
+        PrefsHelper.AddMoney(500);
+        NativeHandler.ToURL("https://play.google.com/store/apps/details?id=com.ixmelix.streetbikeracing");
+        FindObjectOfType<MainMenuController>().UpdateMoney();
+        OnCloseClicked();
+    }
+
+    public void OnCloseClicked()
+    {
+        gameObject.SetActive(false);
+        SetRated();
+    }
+
+    private void SetRated()
+    {
+        PrefsHelper.SetBool("prefs_rating_required", false);
+    }
+}
