@@ -80,6 +80,7 @@ public class GameController : MonoBehaviour {
 		Time.timeScale = 1;
 		Application.targetFrameRate = 60;
 		AudioListener.pause = false;
+		FindObjectOfType<MusicController> ().PlayGameMusic ();
 
 		IsGameOver = false;
 
@@ -141,6 +142,7 @@ public class GameController : MonoBehaviour {
 		motorcycleController.motorUIController = motorcycleUIController;
 
 		levelIndicatorsController.player = ((Transform)motorcycleController.transform).Find ("body");
+		FindObjectOfType<SmoothFollow> ().target = motorcycleController.transform;
 		playerBodyTrigger = ((Transform)((Transform)motorcycleController.transform).Find ("body/body_trigger")).GetComponent<BodyTrigger> ();
 		playerBodyTrigger.gameController = this;
 	}

@@ -13,6 +13,7 @@ public class GiftsPanel : MonoBehaviour
 
     public void Show()
     {
+        RefreshPanelUI();
         gameObject.SetActive(true);
     }
 

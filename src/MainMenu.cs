@@ -17,6 +17,7 @@ public class MainMenu : MonoBehaviour
     void Start()
     {
         Time.timeScale = 1;
+        FindObjectOfType<MusicController>().PlayMenuMusic();
 
         //Init
         exitInterstitial.gameObject.SetActive(false);

@@ -2,6 +2,10 @@ using UnityEngine;
 
 public class UIRatingDialog : MonoBehaviour
 {
+    void Start()
+    {
+        gameObject.SetActive(PrefsHelper.GetBool(PrefsHelper.PREFS_RATING_REQUIRED, true));
+    }
 
     public void OnRateClicked()
     {

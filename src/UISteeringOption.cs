@@ -14,6 +14,10 @@ public class UISteeringOption : MonoBehaviour
 
     public OptionToggle[] toggles;
 
+    void OnEnable()
+    {
+        Init();
+    }
 
     internal void Init()
     {

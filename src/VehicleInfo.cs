@@ -3,8 +3,8 @@ using UnityEngine;
 public class VehicleInfo : ItemInfo
 {
     /// <summary>
-    /// Read at index level + 1. Level 1 costs 6000 to upgrade and level 3 costs 8000. From level 4
-    /// on there is no entry and the cost reads -1.
+    /// Read at index level. Level 1 costs 5000 to upgrade and level 4 costs 8000. At level 5 there
+    /// is no entry and the cost reads -1.
     /// </summary>
     int[] WEAPON_UPGRADES_COST = new int[] {0, 5000, 6000, 7000, 8000 };
 
@@ -25,9 +25,9 @@ public class VehicleInfo : ItemInfo
     public int GetWeaponUpgradeCost()
     {
         int level = GetWeaponLevel();
-        if (level + 1 < WEAPON_UPGRADES_COST.Length)
+        if (level < WEAPON_UPGRADES_COST.Length)
         {
-            return WEAPON_UPGRADES_COST[level + 1];
+            return WEAPON_UPGRADES_COST[level];
         }
         return -1;
     }
