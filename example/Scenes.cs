@@ -14,7 +14,12 @@ namespace Example
     {
         public static readonly string[] BuildList = { "splash", "main", "vehicle_select", "level_select", "game", "vehicle_shop", "bike_shop" };
         /// <summary>Names of the objects that show or hide as a whole: panels, dialogs, marks.</summary>
-        public static readonly string[] Marks = { "Panel", "Dialog", "disabled", "Highlight", "Check", "Bubble", "Lockpad", "HighscoreMark" };
+        static readonly string[] Marks = { "disabled", "Highlight", "Check", "Bubble", "Lockpad", "HighscoreMark" };
+
+        public static bool Marked(string name)
+        {
+            return name.Contains("Panel") || name.Contains("Dialog") || Marks.Contains(name);
+        }
 
         public static void Build(string scene)
         {
