@@ -33,7 +33,7 @@ namespace Example
             while (!Engine.QuitRequested)
             {
                 while (!Engine.QuitRequested && lines.TryTake(out string line)) Console.Write(Run(line));
-                Frames(1);
+                Frames(1 / 60f);
             }
             PlayerPrefs.Save();
         }
@@ -46,7 +46,7 @@ namespace Example
             Engine.BuildList = Scenes.BuildList;
             Engine.SceneBuilder = Scenes.Build;
             SceneManager.LoadScene(0);
-            Frames(1);
+            Engine.Frame();
         }
 
         public static void Frames(float seconds)
