@@ -142,7 +142,7 @@ namespace Example
                 else if (t.GetComponent<Image>() is Image star && t.name.StartsWith("Star")) what = star.color.b < 0.5f ? " (gold)" : " (gray)";
                 else if (Scenes.Marked(t.name)) what = " (shown)";
                 if (t.GetComponent<Button>() is Button b)
-                    what = " [" + (t.Find("Text") is Transform caption ? caption.GetComponent<Text>().text : "button") + (b.interactable && b.enabled ? "]" : ", off]");
+                    what += " [" + (t.Find("Text") is Transform caption ? caption.GetComponent<Text>().text : "button") + (b.interactable && b.enabled ? "]" : ", off]");
                 if (what != null) shown.Append(PathOf(t)).Append(what).Append('\n');
             }
             return shown.ToString();
