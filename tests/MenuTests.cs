@@ -77,6 +77,7 @@ public class MenuTests : Player
             Assert.False(Shown("Canvas/" + panel));
             Assert.False(Engine.QuitRequested);
         }
+        Until(() => Log.Contains("WWW error"));
         Do("key Escape", "wait 0.05");
         Assert.True(Engine.QuitRequested);
     }

@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -57,6 +58,13 @@ public abstract class Player : IDisposable
         string shown = "";
         foreach (string command in commands) shown += Host.Run(command);
         return shown;
+    }
+
+    /// <summary>Plays on, in real time, until the condition holds (a web answer has come).</summary>
+    protected void Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 400 && !condition(); i++) { Do("wait 0.05"); Thread.Sleep(10); }
+        Assert.True(condition());
     }
 
     protected string Log { get { return log.ToString(); } }
