@@ -19,7 +19,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return 1 / 60f; } }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, UpArrow, DownArrow, LeftArrow, RightArrow, A, D, M, S, W }
+    public enum KeyCode { None, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, D, M }
 
     public class Input
     {
@@ -62,7 +62,6 @@ namespace UnityEngine
     public class Screen
     {
         public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
     }
 
     public class PlayerPrefs

@@ -50,7 +50,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true, persistent, prefab;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             objName = name;
@@ -134,7 +133,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -143,7 +141,7 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
         Vector3 localPos;
         Quaternion localRot = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
+        public Vector3 localScale = new Vector3(1, 1, 1);
 
         public Transform parent { get { return parentT; } set { SetParent(value); } }
         public Transform root { get { return parentT is null ? this : parentT.root; } }
@@ -164,7 +162,6 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         // World position = parent position + parent rotation x local position (scale not applied).
         public Vector3 position
         {

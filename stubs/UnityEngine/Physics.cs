@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public class Rigidbody : Component
     {
@@ -19,13 +19,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * Time.deltaTime / mass; break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            velocity += mode == ForceMode.Impulse ? force / mass : force * Time.deltaTime / mass;
         }
     }
 
@@ -49,7 +43,7 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 center;
-        public Vector3 size = Vector3.one;
+        public Vector3 size = new Vector3(1, 1, 1);
         internal override Vector3 Min { get { return transform.position + center - size / 2; } }
         internal override Vector3 Max { get { return transform.position + center + size / 2; } }
     }
@@ -58,7 +52,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Transform transform { get { return collider.transform; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public class Physics
