@@ -32,7 +32,11 @@ namespace Example
             }) { IsBackground = true }.Start();
             while (!Engine.QuitRequested)
             {
-                while (!Engine.QuitRequested && lines.TryTake(out string line)) Console.Write(Run(line));
+                while (!Engine.QuitRequested && lines.TryTake(out string line))
+                {
+                    try { Console.Write(Run(line)); }
+                    catch (Exception e) when (e is ArgumentException || e is FormatException) { Console.WriteLine("cannot " + line + ": " + e.Message); }
+                }
                 Frames(1 / 60f);
             }
             PlayerPrefs.Save();
