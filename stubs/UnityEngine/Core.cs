@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get { return timeScale / 60f; } }
-        public static float unscaledDeltaTime { get { return 1 / 60f; } }
     }
 
     public enum KeyCode { None, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, D, M }
