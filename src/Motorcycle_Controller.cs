@@ -45,7 +45,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 	}
 
 	void Update() {
-		if (paused) {
+		if (paused || finished) {
 			return;
 		}
 		bool throttle, brake;
@@ -91,7 +91,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 	}
 
 	public void Jump() {
-		if (paused || groundContacts == 0) {
+		if (paused || finished || groundContacts == 0) {
 			return;
 		}
 		body.AddForce (Vector3.up * jumpForce, ForceMode.Impulse);

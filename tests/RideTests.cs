@@ -36,6 +36,13 @@ public class RideTests : Player
         Assert.Equal(at, Bike.transform.position);
         Do("click Canvas/PausedDialog/Resume", "wait 1");
         Assert.NotEqual(at, Bike.transform.position);
+
+        Do("wait 1.5", "up Canvas/Throttle", "down Canvas/Brake", "wait 1", "up Canvas/Brake");
+        Assert.False(Shown("snapping plank"));
+        Do("click Canvas/Jump", "tilt -1", "wait 0.9", "tilt 0", "wait 2");
+        Assert.Equal(2, GameController.score.backFlipsCount);
+        Crash(); Do("wait 3");
+        Assert.Equal("1", Text("Canvas/Lives"));
     }
 
     void Crash()
@@ -96,6 +103,11 @@ public class RideTests : Player
         Assert.Equal(3, LevelPrefsHelper.GetLevelStars(0));
         Assert.InRange(LevelPrefsHelper.GetLevelTime(0), 5, 10);
         Assert.True(LevelPrefsHelper.IsLevelUnlocked(1));
+        Do("click Canvas/Jump", "wait 0.1");
+        Assert.Equal(0, Bike.GetComponent<Rigidbody>().velocity.y);
+        Crash(); Do("wait 9");
+        Assert.Equal("2", Text("Canvas/Lives"));
+        Assert.Equal(9000, PrefsHelper.GetMoney());
 
         Do("click Canvas/CompletedDialog/NextLevel", "wait 0.1");
         Assert.Equal("L2", Text("Canvas/Level"));

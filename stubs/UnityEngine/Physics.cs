@@ -105,6 +105,7 @@ namespace UnityEngine
 
         static void Notify(Tuple<Collider, Collider> pair, string phase)
         {
+            if (!Usable(pair.Item1) || !Usable(pair.Item2)) return;
             bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
             foreach (Tuple<Collider, Collider> side in new[] { pair, Tuple.Create(pair.Item2, pair.Item1) })
             {
@@ -115,7 +116,7 @@ namespace UnityEngine
                 foreach (GameObject receiver in receivers)
                     foreach (Component c in receiver.components.ToList())
                     {
-                        if (!Usable(self) || !Usable(other) || !receiver.activeInHierarchy) return;
+                        if (!receiver.activeInHierarchy) break;
                         if (trigger) Engine.Send(c, "OnTrigger" + phase, other);
                         else Engine.Send(c, "OnCollision" + phase, new Collision { collider = other });
                     }
