@@ -1,19 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// On the rider's body: touching anything solid is a crash, reported once.
+/// On the rider's body: touching anything solid is a crash, unless the bike's run has already
+/// ended by the finish or an earlier crash.
 /// </summary>
 public class BodyTrigger : MonoBehaviour {
 
 	public GameController gameController;
 
-	private bool crashed = false;
-
 	void OnTriggerEnter(Collider other) {
-		if (crashed || other.isTrigger) {
+		Motorcycle_Controller bike = gameController.motorcycleController;
+		if (bike.runEnded || other.isTrigger) {
 			return;
 		}
-		crashed = true;
+		bike.runEnded = true;
 		gameController.OnPlayerCrashed ();
 	}
 }

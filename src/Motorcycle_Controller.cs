@@ -26,7 +26,8 @@ public class Motorcycle_Controller : MonoBehaviour {
 	private Rigidbody body;
 	private int groundContacts = 0;
 	private float airRotation = 0;
-	private bool finished = false;
+	[HideInInspector]
+	public bool runEnded = false;	// set once, by the finish or by the rider's crash
 
 	void Awake() {
 		body = GetComponent<Rigidbody> ();
@@ -45,7 +46,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 	}
 
 	void Update() {
-		if (paused || finished) {
+		if (paused || runEnded) {
 			return;
 		}
 		bool throttle, brake;
@@ -91,7 +92,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 	}
 
 	public void Jump() {
-		if (paused || finished || groundContacts == 0) {
+		if (paused || runEnded || groundContacts == 0) {
 			return;
 		}
 		body.AddForce (Vector3.up * jumpForce, ForceMode.Impulse);
@@ -113,8 +114,8 @@ public class Motorcycle_Controller : MonoBehaviour {
 		if (other.tag == "Coin") {
 			other.GetComponent<CoinRotator> ().PickCoin ();
 			gameController.StarCollected ();
-		} else if (other.tag == "Finish" && !finished) {
-			finished = true;
+		} else if (other.tag == "Finish" && !runEnded) {
+			runEnded = true;
 			gameController.OnLevelCompleted ();
 		}
 	}

@@ -82,7 +82,10 @@ public class RideTests : Player
         Crash(); Do("wait 3", "click Canvas/FailedDialog/Restart", "wait 0.1");
         Assert.Equal("2", Text("Canvas/Lives"));
         Assert.Equal(Vector3.zero, Checkpoint.GetLastPosition());
-        for (int life = 2; life >= 0; life--) { Crash(); Do("wait 3"); }
+        Do("down Canvas/Throttle", "wait 5", "click Canvas/Jump", "tilt -1", "wait 0.4", "tilt 0", "wait 4", "up Canvas/Throttle", "wait 0.7");
+        Assert.False(Shown("Canvas/CompletedDialog"));
+        Assert.Equal(20, Bike.transform.position.x, 1);
+        for (int life = 1; life >= 0; life--) { Crash(); Do("wait 3"); }
         Do("click Canvas/FailedDialog/Menu", "wait 0.1");
         Assert.Equal("main", Scene);
     }
@@ -91,7 +94,7 @@ public class RideTests : Player
     public void FinishingPaysSavesAndUnlocksTheNextLevelAndTheLastOneGoesBackToTheStart()
     {
         ToGame();
-        Do("down Canvas/Throttle", "wait 8.5");
+        Do("down Canvas/Throttle", "wait 6", "click Canvas/Jump", "tilt -1", "wait 0.4", "tilt 0", "wait 1.5");
         Assert.Equal("crowd cheering", Bike.GetComponent<AudioSource>().lastOneShot.name);
         Assert.False(Shown("Canvas/CompletedDialog"));
         Do("wait 2");
@@ -105,7 +108,7 @@ public class RideTests : Player
         Assert.True(LevelPrefsHelper.IsLevelUnlocked(1));
         Do("click Canvas/Jump", "wait 0.1");
         Assert.Equal(0, Bike.GetComponent<Rigidbody>().velocity.y);
-        Crash(); Do("wait 9");
+        Do("wait 9");
         Assert.Equal("2", Text("Canvas/Lives"));
         Assert.Equal(9000, PrefsHelper.GetMoney());
 
