@@ -32,11 +32,10 @@ public class BannerImage : MonoBehaviour
         if (System.IO.File.Exists(WebConfigurator.Instance.BannerImagePath))
         {
             var bytes = System.IO.File.ReadAllBytes(WebConfigurator.Instance.BannerImagePath);
-            // LoadImage resizes the texture to the file's real size; the sprite rect still assumes
-            // 480 by 320, so a smaller image would not fit that rect.
+            // LoadImage resizes the texture to the file's real size, so the sprite rect takes that size.
             Texture2D texture = new Texture2D(BannerAd.WIDTH, BannerAd.HEIGHT);
             texture.LoadImage(bytes);
-            return Sprite.Create(texture, new Rect(0, 0, BannerAd.WIDTH, BannerAd.HEIGHT), Vector2.zero);
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
         }
         return null;
     }

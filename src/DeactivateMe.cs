@@ -12,6 +12,6 @@ public class DeactivateMe : MonoBehaviour {
 	public void StopAnimation() {
 		Animator animator = gameObject.GetComponent<Animator>();
 
-		animator.StopPlayback();
+		animator.enabled = false;
 	}
 }

@@ -43,13 +43,17 @@ public class InterstitialAd : MonoBehaviour
             return false;
         }
 
-        // Both checks test the image path; the store URL is not checked.
         return !(string.IsNullOrEmpty(WebConfigurator.Instance.InterstitialImagePath)
-            || string.IsNullOrEmpty(WebConfigurator.Instance.InterstitialImagePath));
+            || string.IsNullOrEmpty(WebConfigurator.Instance.InterstitialStoreUrl));
     }
 
     public void ShowAd()
     {
+        // The texture of an earlier show is released before a new one is made.
+        if (_adImage.sprite != null)
+        {
+            Destroy(_adImage.sprite.texture);
+        }
         _adImage.sprite = CreateSprite();
         panelInterstitial.gameObject.SetActive(true);
     }
@@ -81,9 +85,8 @@ public class InterstitialAd : MonoBehaviour
             var bytes = System.IO.File.ReadAllBytes(WebConfigurator.Instance.InterstitialImagePath);
             Texture2D texture = new Texture2D(WIDTH, HEIGHT);
             texture.LoadImage(bytes);
-            // The rect uses the banner's size constants; with both at 480 by 320 they match this
-            // class's own.
-            return Sprite.Create(texture, new Rect(0, 0, BannerAd.WIDTH, BannerAd.HEIGHT), Vector2.zero);
+            // LoadImage resizes the texture to the file's real size, so the sprite rect takes that size.
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
         }
         return null;
     }

@@ -20,9 +20,8 @@ public class LevelSelector : MonoBehaviour
         LevelPrefsHelper.UnlockLevel(0);
         LevelPrefsHelper.Save();
         levelPlates = new LevelPlate[levelPlatesHolder.childCount];
-        // Integer division: with 30 levels and 8 plates this gives 3 sets, so levels past 24 are
-        // never shown.
-        totalSetsCount = totalLevelsCount / levelPlates.Length;
+        // Rounded up: with 30 levels and 8 plates this gives 4 sets, the last one partly filled.
+        totalSetsCount = (totalLevelsCount + levelPlates.Length - 1) / levelPlates.Length;
 
         for (int i = 0; i < levelPlatesHolder.childCount; ++i)
         {

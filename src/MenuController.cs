@@ -57,10 +57,13 @@ public class MenuController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// With 6 plates and lastLevelIndex 7, the page moves back to levels 1-6. The index is not
-	/// clamped here.
+	/// With 6 plates and lastLevelIndex 7, the page moves back to levels 1-6. On the first page
+	/// nothing changes.
 	/// </summary>
 	public void OnPreviusSetClicked(){
+		if (lastLevelIndex - levelPlates.Length < 1) {
+			return;
+		}
 		lastLevelIndex-=levelPlates.Length;
 		for (int i = 0; i < levelPlates.Length; i++) {
 			levelPlates [i].UpdatePlate (i + lastLevelIndex);

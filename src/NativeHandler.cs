@@ -175,8 +175,10 @@ public class NativeHandler : MonoBehaviour
             Log("callback method not set");
             return;
         }
-        // The callback is not cleared after it runs, so a later SendCallback calls it again.
-        _adBreakCallback();
+        // Cleared before it runs, so a later SendCallback does not repeat a finished break.
+        AdBreakCallback callback = _adBreakCallback;
+        _adBreakCallback = null;
+        callback();
     }
 
     static bool IsTimeOK()

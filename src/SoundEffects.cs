@@ -27,7 +27,7 @@ public class SoundEffects : MonoBehaviour {
 		// Reparents under the first Camera found. This throws if the scene has no camera.
 		Transform camTransform = FindObjectOfType<Camera> ().transform;
 		transform.parent = camTransform;
-		transform.position = Vector3.zero;
+		transform.localPosition = Vector3.zero;
 	}
 
 	/// <summary>

@@ -145,6 +145,7 @@ public class MenuTests : Player
         AudioSource music = Find<MusicController>().GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
         Assert.Equal("menu music", music.clip.name);
+        Assert.Equal(Find<Camera>().transform.position, Find<SoundEffects>().transform.position);
         music.loop = false;
         Do("click Canvas/Play", "wait 0.3");
         Assert.False(music.loop);

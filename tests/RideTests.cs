@@ -148,6 +148,10 @@ public class RideTests : Player
         Assert.Contains("AndroidJavaClass", Log);
         Assert.False(Shown("Canvas/LoadingPanel"));
         Assert.False(AudioListener.pause);
+        Do("click Canvas/Pause");
+        NativeHandler.ShareThisGame();
+        Assert.Equal(0, Time.timeScale);
+        Do("click Canvas/PausedDialog/Resume");
         Do("wait 1");
         Assert.Equal("00:01", Text("Canvas/Time"));
         Do("down Canvas/Throttle", "wait 10.5", "click Canvas/CompletedDialog/Menu", "wait 0.1");

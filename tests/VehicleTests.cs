@@ -82,6 +82,11 @@ public class VehicleTests : Player
         Do("click Canvas/Pause", "click Canvas/PausedDialog/Menu", "wait 0.1", "click Canvas/Play", "wait 0.3", "click Canvas/Next", "wait 0.3", "click Canvas/Back", "wait 0.1");
         Assert.Equal("vehicle_select", Scene);
         Assert.Equal(-1, LevelSelector.SELECTED_LEVEL_INDEX);
+
+        Engine.SceneBuilder = name => { Scenes.Build(name); if (name == "level_select") Find<LevelSelector>().totalLevelsCount = 32; };
+        Do("click Canvas/Next", "wait 0.3");
+        for (int page = 0; page < 6; page++) Do("click Canvas/Next");
+        Assert.Equal("31", Text("Canvas/Plates/Plate1/Level"));
     }
 
     [Fact]

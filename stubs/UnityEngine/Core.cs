@@ -167,7 +167,7 @@ namespace UnityEngine
 
     public class Light : Behaviour { public float intensity = 1; }
     public class Camera : Behaviour { }
-    public class Animator : Behaviour { public void StopPlayback() { } }
+    public class Animator : Behaviour { }
     public class CanvasGroup : Behaviour { public float alpha = 1; }
 
     public class ParticleSystem : Component
