@@ -13,7 +13,7 @@ public abstract class ItemInfo : MonoBehaviour
     {
         if (isUnlocked) return;
 
-        int unlocked = PlayerPrefs.GetInt(ItemPrefsSuffix() + id, 0);
+        int unlocked = PlayerPrefs.GetInt(ItemPrefsPrefix() + id, 0);
         isUnlocked = unlocked == 1 ? true : false;
     }
 
@@ -27,7 +27,7 @@ public abstract class ItemInfo : MonoBehaviour
 			return false;
 		} else {
 			//1. unlock item
-			PlayerPrefs.SetInt (ItemPrefsSuffix() + id, 1);
+			PlayerPrefs.SetInt (ItemPrefsPrefix() + id, 1);
 
 			//2. deduct money
 			PrefsHelper.SetMoney (money - price);
@@ -41,5 +41,5 @@ public abstract class ItemInfo : MonoBehaviour
     /// <summary>
     /// Combined with id to form the unlock key.
     /// </summary>
-    public abstract string ItemPrefsSuffix();
+    public abstract string ItemPrefsPrefix();
 }

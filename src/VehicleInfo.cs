@@ -8,7 +8,7 @@ public class VehicleInfo : ItemInfo
     /// </summary>
     int[] WEAPON_UPGRADES_COST = new int[] {0, 5000, 6000, 7000, 8000 };
 
-    public override string ItemPrefsSuffix()
+    public override string ItemPrefsPrefix()
     {
         return "vehicle_id_";
     }
@@ -16,7 +16,7 @@ public class VehicleInfo : ItemInfo
     public int GetWeaponLevel()
     {
         // The key looks like "vehicle_id_weapon_level_a" for id "a". It defaults to level 1.
-        return PlayerPrefs.GetInt(ItemPrefsSuffix() + PREFS_WEAPON_LEVEL + id, 1);
+        return PlayerPrefs.GetInt(ItemPrefsPrefix() + PREFS_WEAPON_LEVEL + id, 1);
     }
 
     /// <summary>
@@ -49,7 +49,7 @@ public class VehicleInfo : ItemInfo
         {
             //1. upgrade weapon level
             int level = GetWeaponLevel();
-            PlayerPrefs.SetInt(ItemPrefsSuffix() + PREFS_WEAPON_LEVEL + id, level + 1);
+            PlayerPrefs.SetInt(ItemPrefsPrefix() + PREFS_WEAPON_LEVEL + id, level + 1);
             //2. deduct money
             PrefsHelper.SetMoney(money - cost);
             return true;
