@@ -69,7 +69,7 @@ public class GameController : MonoBehaviour {
 	public int checkpointContinueStartCost = 100;
 	private bool IsLevelFailed;
 
-	private bool GamePaused = false;
+	private bool GameRunning = false;
 
 	void Awake() {
 		motorcycleUIController = transform.GetComponent<MotorbikeUIController> ();
@@ -103,16 +103,14 @@ public class GameController : MonoBehaviour {
 			selectedBikeIndex = testBikeIndex;
 		}
 
-		GameObject newBike = (GameObject)Instantiate(
+		GameObject newBike = Instantiate(
 			motoPrefabs[selectedBikeIndex], 
 			motoPrefabs[selectedBikeIndex].transform.position, Quaternion.identity);
-		motorcycleController = ((Transform)newBike.transform).GetComponent<Motorcycle_Controller>();
+		motorcycleController = newBike.transform.GetComponent<Motorcycle_Controller>();
 
 		InitMotorcycle ();
 
-		LevelIndicatorsController lc = 
-			((Transform)transform).GetComponent<LevelIndicatorsController>();
-		lc.OnLevelLoaded ();
+		levelIndicatorsController.OnLevelLoaded ();
 
 		// resume to init ragdoll low timeScale
 		ResumeGame ();
@@ -122,7 +120,7 @@ public class GameController : MonoBehaviour {
 			// wait for the level to load and then show ad...
 			UILoading.Show("loading...");
 			AudioListener.pause = true;
-			NativeHandler.OnGameEnter (new NativeHandler.AdBreakCallback (OnGameEnterCallback));
+			NativeHandler.OnGameEnter (OnGameEnterCallback);
 		} else {
 			OnGameEnterCallback ();
 		}
@@ -141,9 +139,9 @@ public class GameController : MonoBehaviour {
 		motorcycleController.SetGameController (this);
 		motorcycleController.motorUIController = motorcycleUIController;
 
-		levelIndicatorsController.player = ((Transform)motorcycleController.transform).Find ("body");
+		levelIndicatorsController.player = motorcycleController.transform.Find ("body");
 		FindObjectOfType<SmoothFollow> ().target = motorcycleController.transform;
-		playerBodyTrigger = ((Transform)((Transform)motorcycleController.transform).Find ("body/body_trigger")).GetComponent<BodyTrigger> ();
+		playerBodyTrigger = motorcycleController.transform.Find ("body/body_trigger").GetComponent<BodyTrigger> ();
 		playerBodyTrigger.gameController = this;
 	}
 
@@ -163,7 +161,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	public void OnPlayerCrashed() {
-		GamePaused = false;
+		GameRunning = false;
 		IsGameOver = true;
 		StartCoroutine(RestartAtCheckPoint ());
 	}
@@ -179,7 +177,7 @@ public class GameController : MonoBehaviour {
 			// wait for the level to load and then show ad...
 			UILoading.Show("loading...");
 			AudioListener.pause = true;			
-			NativeHandler.OnGameBreak (new NativeHandler.AdBreakCallback (OnGameBreakCallback));
+			NativeHandler.OnGameBreak (OnGameBreakCallback);
 		} else {
 			ResetFromLastCheckpoint (false);
 		}
@@ -200,7 +198,7 @@ public class GameController : MonoBehaviour {
 			// On a failed run the ad break shows only on odd crash counts.
 			if (CRASH_COUNT % 2 == 1) {
 				AudioListener.pause = true;			
-				NativeHandler.OnGameBreak (new NativeHandler.AdBreakCallback (OnGameBreakCallback));
+				NativeHandler.OnGameBreak (OnGameBreakCallback);
 			} else {
 				OnGameBreakCallback ();
 			}
@@ -208,8 +206,7 @@ public class GameController : MonoBehaviour {
 		}
 		IsLevelFailed = false;
 		// Lives can be -1 here after a paid continue, so the label clamps to 0.
-		string livesInfo = livesCount < 0 ? "" + 0 : "" + livesCount; 
-		lblLivesCount.text = "" + livesInfo;
+		lblLivesCount.text = livesCount < 0 ? "0" : "" + livesCount;
 
 		Destroy (motorcycleController.gameObject);
 
@@ -229,12 +226,12 @@ public class GameController : MonoBehaviour {
 		// Only x comes from the checkpoint; y and z stay at the prefab's spawn height and depth.
 		Vector3 initialPosition = motoPrefabs[selectedBikeIndex].transform.position;
 		initialPosition.x = playerPosition.x;
-		GameObject newBike = (GameObject)Instantiate(
+		GameObject newBike = Instantiate(
 			motoPrefabs[selectedBikeIndex], 
 			initialPosition, Quaternion.identity);
 		motorcycleController.gameObject.SetActive (false);
 		Destroy (motorcycleController);
-		motorcycleController = ((Transform)newBike.transform).GetComponent<Motorcycle_Controller>();
+		motorcycleController = newBike.transform.GetComponent<Motorcycle_Controller>();
 
 		InitMotorcycle ();
 
@@ -282,10 +279,10 @@ public class GameController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Here GamePaused true means the clock is running; ResumeGame sets it and PauseGame clears it.
+	/// The clock runs while GameRunning is true; ResumeGame sets it and PauseGame clears it.
 	/// </summary>
 	void Update() {
-		if (GamePaused) {
+		if (GameRunning) {
 			MeasureTime ();
 		}
 	}
@@ -311,20 +308,20 @@ public class GameController : MonoBehaviour {
 
 	IEnumerator DisplayLevelCompletedMenu() {
 		yield return new WaitForSeconds (2);
-		GamePaused = false;
+		GameRunning = false;
 		LevelCompleted ();
 	}
 
 	private void PauseGame() {
 		Motorcycle_Controller.Pause ();
 		Time.timeScale = 0f;
-		GamePaused = false;
+		GameRunning = false;
 	}
 
 	private void ResumeGame() {
 		Time.timeScale = 1f;
 		Motorcycle_Controller.Resume ();
-		GamePaused = true; // time measured
+		GameRunning = true;
 	}
 
 	public void LevelCompleted() {
@@ -338,7 +335,7 @@ public class GameController : MonoBehaviour {
 		int frontFlipScore = score.frontFlipsCount * frontFlipBonus;
 		int backFlipScore = score.backFlipsCount * backFlipBonus;
 		// Under 90 seconds pays the full time bonus, otherwise half: 6000 or 3000 by default.
-		int timeScore = (int)(score.time < 90 ? levelTimeBonus : levelTimeBonus / 2);
+		int timeScore = score.time < 90 ? levelTimeBonus : levelTimeBonus / 2;
 
 		gameFinishStarsTotal.text = "$" + starsScore;
 		gameFinishFrontFlipsTotal.text = "$" + frontFlipScore;
@@ -389,7 +386,7 @@ public class GameController : MonoBehaviour {
 			OnGameExitCallback ();
 			return;
 		}
-		NativeHandler.OnGameExit (new NativeHandler.AdBreakCallback (OnGameExitCallback));
+		NativeHandler.OnGameExit (OnGameExitCallback);
 	}
 
 	public void OnGameExitCallback() {

@@ -40,7 +40,7 @@ public class LevelIndicatorsController : MonoBehaviour {
 		checkpointIndicators = new RectTransform[checkpoints.Length];
 		for (int i = 0; i < coins.Length; i++) {
 			coins[i].tag = "Coin";
-			RectTransform newCoinIndicator = (RectTransform)Instantiate (coinIndicatorPrefab);
+			RectTransform newCoinIndicator = Instantiate (coinIndicatorPrefab);
 			newCoinIndicator.SetParent (handleSlideArea, false);
 			coins [i].GetComponent<CoinRotator> ().coinIndicator = newCoinIndicator.gameObject;
 
@@ -59,7 +59,7 @@ public class LevelIndicatorsController : MonoBehaviour {
 		coinIndicatorPrefab.gameObject.SetActive (false);
 		for(int i = 0; i < checkpoints.Length; i++) {
 			checkpoints[i].tag = "Checkpoint";
-			RectTransform newCheckpointIndicator = (RectTransform)Instantiate (checkpointIndicatorPrefab);
+			RectTransform newCheckpointIndicator = Instantiate (checkpointIndicatorPrefab);
 			newCheckpointIndicator.SetParent (handleSlideArea, false);
 
 			float coordinatesDist = 
