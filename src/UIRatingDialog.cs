@@ -10,7 +10,7 @@ public class UIRatingDialog : MonoBehaviour
     public void OnRateClicked()
     {
         PrefsHelper.AddMoney(500);
-        NativeHandler.ToURL("https://play.google.com/store/apps/details?id=com.ixmelix.streetbikeracing");
+        NativeHandler.ToURL(GameSettings.storeUrl);
         FindObjectOfType<MainMenuController>().UpdateMoney();
         OnCloseClicked();
     }
@@ -23,6 +23,6 @@ public class UIRatingDialog : MonoBehaviour
 
     private void SetRated()
     {
-        PrefsHelper.SetBool("prefs_rating_required", false);
+        PrefsHelper.SetBool(PrefsHelper.PREFS_RATING_REQUIRED, false);
     }
 }

@@ -28,7 +28,7 @@ public class UpdateController : MonoBehaviour
 
     public void OnUpdateClicked()
     {
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.ixmelix.streetbikeracing");
+        Application.OpenURL(GameSettings.storeUrl);
     }
 
     public void OnCloseClicked()

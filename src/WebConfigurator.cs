@@ -78,14 +78,13 @@ public class WebConfigurator : MonoBehaviour
             yield break;
         }
 
-        Log("starting WebConfigurator with package com.ixmelix.streetbikeracing");
+        Log("starting WebConfigurator with package " + GameSettings.identifier);
         _configuration = WebConfiguration.Create();
 
-        // Gives "...api_v3.php?app=com.ixmelix.streetbikeracing&v=4"; the 4 is the same build
-        // number used in the update check below.
+        // Gives "...api_v3.php?app=com.ixmelix.streetbikeracing&v=4".
         string apiUrl = new StringBuilder(WEB_CONFIGURATION_URL)
-            .Append("?app=").Append("com.ixmelix.streetbikeracing")
-            .Append("&v=").Append(4).ToString();
+            .Append("?app=").Append(GameSettings.identifier)
+            .Append("&v=").Append(GameSettings.version).ToString();
 
         Log("calling API: " + apiUrl);
         WWW www = new WWW(apiUrl);
@@ -122,9 +121,9 @@ public class WebConfigurator : MonoBehaviour
         menuExitBreak = _configuration.menuExitBreak;
         currentVersion = _configuration.currentVersion;
 
-        Log("comparing game version. my=" + 4 + ", current=" + _configuration.currentVersion);
-        // Fires only when the server's version is above 4.
-        if (_configuration.currentVersion > 4)
+        Log("comparing game version. my=" + GameSettings.version + ", current=" + _configuration.currentVersion);
+        // Fires only when the server's version is above this build's.
+        if (_configuration.currentVersion > GameSettings.version)
         {
             Log("update available. firing event");
             if (onUpdateAvailable != null)
