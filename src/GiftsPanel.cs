@@ -6,7 +6,7 @@ public class GiftsPanel : MonoBehaviour
 
     public Button btnSubscribe;
 
-    private static string PREFS_YOUTUBE_SUPSCRIPTION = "youtube_supscription_awarded";
+    private static string PREFS_YOUTUBE_SUBSCRIPTION = "youtube_supscription_awarded";
 
     private int rewardCoins = 0;
     private bool rewardingActive = false;
@@ -24,7 +24,7 @@ public class GiftsPanel : MonoBehaviour
 
     private void RefreshPanelUI()
     {
-        if (PrefsHelper.GetBool(PREFS_YOUTUBE_SUPSCRIPTION, false))
+        if (PrefsHelper.GetBool(PREFS_YOUTUBE_SUBSCRIPTION, false))
             btnSubscribe.interactable = false;
         else
             btnSubscribe.interactable = true;
@@ -38,7 +38,7 @@ public class GiftsPanel : MonoBehaviour
         rewardingActive = true;
         rewardCoins = coins;
 
-        PrefsHelper.SetBool(PREFS_YOUTUBE_SUPSCRIPTION, true);
+        PrefsHelper.SetBool(PREFS_YOUTUBE_SUBSCRIPTION, true);
 
         Application.OpenURL("https://www.youtube.com/channel/EXAMPLE_CHANNEL_ID?sub_confirmation=1");
     }

@@ -10,7 +10,7 @@ public class LevelSelector : MonoBehaviour
     public int totalLevelsCount = 30;
 
     LevelPlate[] levelPlates;
-    int lastLevelIndex = 0;
+    int firstLevelIndex = 0;
     int totalSetsCount;
 
     // Use this for initialization
@@ -58,32 +58,32 @@ public class LevelSelector : MonoBehaviour
         Log.i("selected level: " + lp.levelIndex +", "+lp.labelLevel);
         SELECTED_LEVEL_INDEX = lp.levelIndex;
         // Refreshing clears every highlight before the clicked plate's highlight is shown.
-        UpdateLevelPlates(lastLevelIndex);
+        UpdateLevelPlates(firstLevelIndex);
         lp.highlight.gameObject.SetActive(true);
     }
 
     public void OnPreviusSetClicked()
     {
-        if ((lastLevelIndex-levelPlates.Length) < 0)
+        if ((firstLevelIndex-levelPlates.Length) < 0)
         {
             return;
         }
 
-        lastLevelIndex -= levelPlates.Length;
-        UpdateLevelPlates(lastLevelIndex);
+        firstLevelIndex -= levelPlates.Length;
+        UpdateLevelPlates(firstLevelIndex);
     }
 
     public void OnNextSetClicked()
     {
-        // With 6 plates and 5 sets, lastLevelIndex 24 gives (24 + 6) / 6 = 5, so moving past the
+        // With 6 plates and 5 sets, firstLevelIndex 24 gives (24 + 6) / 6 = 5, so moving past the
         // last set is refused.
-        if((lastLevelIndex + levelPlates.Length) / levelPlates.Length >= totalSetsCount)
+        if((firstLevelIndex + levelPlates.Length) / levelPlates.Length >= totalSetsCount)
         {
             return;
         }
 
-        lastLevelIndex += levelPlates.Length;
-        UpdateLevelPlates(lastLevelIndex);
+        firstLevelIndex += levelPlates.Length;
+        UpdateLevelPlates(firstLevelIndex);
     }
     
     public void OnBackClicked()

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Pages through levels. The plates under levelPlatesHolder show consecutive level numbers,
-/// starting at lastLevelIndex.
+/// starting at firstLevelIndex.
 /// </summary>
 public class MenuController : MonoBehaviour {
 	public Transform levelPlatesHolder;
@@ -15,7 +15,7 @@ public class MenuController : MonoBehaviour {
 	/// 1-based first level of the current page. It matches the InitializeLevelPlates(1) call in
 	/// Start.
 	/// </summary>
-	private int lastLevelIndex = 1;
+	private int firstLevelIndex = 1;
 
 	void Start () {
 		levelPlates = new LevelPlate[levelPlatesHolder.childCount];
@@ -57,23 +57,23 @@ public class MenuController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// With 6 plates and lastLevelIndex 7, the page moves back to levels 1-6. On the first page
+	/// With 6 plates and firstLevelIndex 7, the page moves back to levels 1-6. On the first page
 	/// nothing changes.
 	/// </summary>
 	public void OnPreviusSetClicked(){
-		if (lastLevelIndex - levelPlates.Length < 1) {
+		if (firstLevelIndex - levelPlates.Length < 1) {
 			return;
 		}
-		lastLevelIndex-=levelPlates.Length;
+		firstLevelIndex-=levelPlates.Length;
 		for (int i = 0; i < levelPlates.Length; i++) {
-			levelPlates [i].UpdatePlate (i + lastLevelIndex);
+			levelPlates [i].UpdatePlate (i + firstLevelIndex);
 		}
 	}
 		
 	public void OnNextSetClicked(){
-		lastLevelIndex+=levelPlates.Length;
+		firstLevelIndex+=levelPlates.Length;
 		for (int i = 0; i < levelPlates.Length; i++) {
-			levelPlates [i].UpdatePlate (i + lastLevelIndex);
+			levelPlates [i].UpdatePlate (i + firstLevelIndex);
 		}
 
 	}

@@ -30,8 +30,8 @@ public class PrefsHelper {
 		PlayerPrefs.Save ();
 	}
 	public static void AddMoney(int money) {
-		int costs = PlayerPrefs.GetInt (PREFS_MONEY, 0);
-		PlayerPrefs.SetInt (PREFS_MONEY, costs + money);
+		int currentMoney = PlayerPrefs.GetInt (PREFS_MONEY, 0);
+		PlayerPrefs.SetInt (PREFS_MONEY, currentMoney + money);
 		PlayerPrefs.Save ();
 	}
 	/// <summary>
@@ -39,8 +39,8 @@ public class PrefsHelper {
 	/// negative.
 	/// </summary>
 	public static void DeductMoney(int money) {
-		int costs = PlayerPrefs.GetInt (PREFS_MONEY, 0);
-		PlayerPrefs.SetInt (PREFS_MONEY, costs - money);
+		int currentMoney = PlayerPrefs.GetInt (PREFS_MONEY, 0);
+		PlayerPrefs.SetInt (PREFS_MONEY, currentMoney - money);
 		PlayerPrefs.Save ();
 	}
 

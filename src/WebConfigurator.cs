@@ -8,7 +8,7 @@ public class WebConfigurator : MonoBehaviour
 {
     public const string WEB_CONFIGURATION_URL = "http://ixmelix.example/apps/webconfigurator/android/api_v3.php";
     public const string APP_STORE_BASE_URL = "https://play.google.com/store/apps/details?id=";
-	private const string IXMELIX_ADS_4x3 = "http://ixmelix.example/apps/webconfigurator/ads_480x320/";
+	private const string IXMELIX_ADS_480x320 = "http://ixmelix.example/apps/webconfigurator/ads_480x320/";
 
 	public const int CACHE_TIME_DAYS = 5;
     public static readonly bool DEBUG = false;
@@ -166,7 +166,7 @@ public class WebConfigurator : MonoBehaviour
 
     IEnumerator DownloadBanner()
     {
-        string adUrl = IXMELIX_ADS_4x3 + _configuration.bannerAd;
+        string adUrl = IXMELIX_ADS_480x320 + _configuration.bannerAd;
         // AdFilePath returns null when the server file name resolves outside the ads folder, such
         // as "../x", so nothing is written there.
         string adPath = AdFilePath(_configuration.bannerAd);
@@ -225,7 +225,7 @@ public class WebConfigurator : MonoBehaviour
 
     IEnumerator DownloadInterstitial()
     {
-        string adUrl = IXMELIX_ADS_4x3 + _configuration.interstitialAd;
+        string adUrl = IXMELIX_ADS_480x320 + _configuration.interstitialAd;
         string adPath = AdFilePath(_configuration.interstitialAd);
         if (adPath == null)
         {
