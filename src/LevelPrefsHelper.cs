@@ -64,7 +64,7 @@ public class LevelPrefsHelper {
 		if (isActiveInt == -1) {
 			return defaultValue;
 		} else {
-			return isActiveInt == 1 ? true : false;
+			return isActiveInt == 1;
 		}
 	}
 
@@ -119,10 +119,7 @@ public class LevelPrefsHelper {
 	/// A missing key defaults to on. Only a stored value of exactly 1 means on.
 	/// </summary>
 	public static bool IsSoundOn(){
-		int soundOn = PlayerPrefs.GetInt ("is_sound_on", 1);
-		bool isSoundOn = soundOn == 1 ? true : false;
-
-		return  isSoundOn;
+		return PlayerPrefs.GetInt ("is_sound_on", 1) == 1;
 	}
 
 	public static void SetSoundOn(bool status){
@@ -131,15 +128,12 @@ public class LevelPrefsHelper {
 	}
 
 	public static bool IsMusicOn(){
-		int soundOn = PlayerPrefs.GetInt ("is_music_on", 1);
-		bool isSoundOn = soundOn == 1 ? true : false;
-
-		return  isSoundOn;
+		return PlayerPrefs.GetInt ("is_music_on", 1) == 1;
 	}
 
 	public static void SetMusicOn(bool status){
-        int soundOn = status ? 1 : 0;
-		PlayerPrefs.SetInt ("is_music_on", soundOn);
+        int musicOn = status ? 1 : 0;
+		PlayerPrefs.SetInt ("is_music_on", musicOn);
 	}
 
 	public static void SetSteeringTypeIndex(int index){

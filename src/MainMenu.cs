@@ -26,7 +26,7 @@ public class MainMenu : MonoBehaviour
         InterstitialAd.Instance.onInterstitialClosed = OnInterstitialClosed;
 
         //Randomly show the 'more games' bubble 50% of the time
-        bool isPop = Random.Range(0, 100) < 50 ? true : false;
+        bool isPop = Random.Range(0, 100) < 50;
         moreGamesBubble.SetActive(isPop);
     }
 
@@ -62,15 +62,13 @@ public class MainMenu : MonoBehaviour
 
     public void OnWebClicked()
     {
-        string os = "android";
-        Application.OpenURL("http://ixmelix.example?os=" + os);
+        Application.OpenURL("http://ixmelix.example?os=android");
     }
 
     public void OnMoreGamesClicked()
     {
         moreGamesBubble.SetActive(false);
-        string url = WebConfigurator.Instance.MoreGamesStoreUrl;
-        NativeHandler.ToURL(url);
+        NativeHandler.ToURL(WebConfigurator.Instance.MoreGamesStoreUrl);
     }
 
     //call backs

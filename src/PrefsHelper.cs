@@ -65,7 +65,7 @@ public class PrefsHelper {
 		if (isActive == -1) {
 			return defaultValue;
 		}
-		return isActive == 1 ? true : false;
+		return isActive == 1;
 	}
 
 	public static float GetFloat(string name, float defaultValue) {

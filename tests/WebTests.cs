@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
 
-/// <summary>Job 9: the web configuration, served by the server stand-in on a loopback port from a
+/// <summary>The web configuration, served by the server stand-in on a loopback port from a
 /// data folder this test writes.</summary>
 public class WebTests : Player, IDisposable
 {
